@@ -924,6 +924,7 @@ public class GlobalVars : MonoBehaviour
 			{
 				ResetTime ();
 			}
+			Lives--;
 			if (Lives == 0)
 			{
 				string readable = LastDay.ToString ("G");
@@ -992,7 +993,7 @@ public class GlobalVars : MonoBehaviour
 			FreeLivesClaimed = 1;
 			string readable = LastDay.ToString ("G");
 			PlayerPrefs.SetString ("LastDay", readable);
-			PlayerPrefs.SetInt ("Lives", Lives);
+			PlayerPrefs.SetInt ("lives", Lives);
 			PlayerPrefs.SetInt ("FreeLivesClaimed", FreeLivesClaimed);
 			PlayerPrefs.Save ();
 			return true;

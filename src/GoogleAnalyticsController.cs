@@ -30,6 +30,19 @@ public class GoogleAnalyticsController : MonoBehaviour
         }
     }
 
+    // Sends what is queued, once a frame.
+    private void Update()
+    {
+        foreach (Queue<GoogleReport> queue in new[] { GoogleReports, GoogleScreens, GoogleTransactions })
+        {
+            while (queue.Count > 0)
+            {
+                GoogleReport report = queue.Dequeue();
+                reportUnityAnalytics(report.Title, report.Category, report.Action, report.Label, GetGUIDOrDebug(), DateTime.UtcNow.ToString("o"), SystemInfo.deviceModel);
+            }
+        }
+    }
+
     private void reportUnityAnalytics(string unityTitle, string unityEvent, string unityAction, string unityLabel, string dim1, string dim2, string dim3)
     {
         AnalyticsEvent.Custom(unityEvent, new System.Collections.Generic.Dictionary<string, object>
@@ -52,12 +65,15 @@ public class GoogleAnalyticsController : MonoBehaviour
         item.Action = two;
         item.Label = three;
         item.Value = 1;
+        GoogleReports.Enqueue(item);
     }
 
     public static void reportScreen(string one)
     {
         GoogleReport item = new GoogleReport();
+        item.Title = "Screen";
         item.Category = one;
+        GoogleScreens.Enqueue(item);
     }
 
     public static void reportTransaction(string one, string two, string three)
@@ -68,6 +84,8 @@ public class GoogleAnalyticsController : MonoBehaviour
         item.Action = two;
         item.Label = str;
         item.Value = 1;
+        item.Title = "Transaction";
+        GoogleTransactions.Enqueue(item);
     }
 
     // Reporting methods - all follow the same pattern

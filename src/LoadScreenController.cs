@@ -45,7 +45,7 @@ public class LoadScreenController : MonoBehaviour
             CheckVersion();
 			return;
 		}
-		else if (GlobalVars.Instance.IsLoading == GlobalVars.LoadingState.Clear)
+		else if (GlobalVars.Instance.IsLoading == GlobalVars.LoadingState.AppStart)
 		{
 			serverController.GetAdminData();
 		}

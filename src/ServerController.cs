@@ -294,6 +294,7 @@ public class ServerController : MonoBehaviour {
 		bool success = true;
 		string error = "All Good";
 
+		GlobalVars.Instance.PromoVersion = PlayerPrefs.GetInt ("PromoVersion", 0);
 		if (GlobalVars.Instance.ServerPromoVersion != GlobalVars.Instance.PromoVersion) {
 			PlayerPrefs.SetInt ("PromoVersion", GlobalVars.Instance.ServerPromoVersion);
 			get_new_promo = true;
