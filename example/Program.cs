@@ -19,6 +19,7 @@ public static class Program
 		}
 		if (!Scenes.Start(TimeLimit))
 			Console.WriteLine("No scene was asked for within " + TimeLimit + " seconds.");
+		Console.WriteLine("Loading ended in " + GlobalVars.Instance.IsLoading + ", ServerError: " + GlobalVars.Instance.ServerError);
 		foreach (string click in clicks)
 			Scenes.Click(click);
 		return 0;

@@ -39,7 +39,6 @@ namespace UnityEngine
 		internal bool destroyed;
 
 		public bool activeSelf { get; private set; } = true;
-		public GameObject gameObject { get { return this; } }
 
 		public GameObject() : this("New Game Object") { }
 
