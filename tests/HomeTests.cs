@@ -12,10 +12,11 @@ public class HomeTests
 		get { return Scenes.Home.Screens; }
 	}
 
-	static UIController Home(bool fireTV = true)
+	// Home on a Fire TV, where each screen's button is selected.
+	static UIController Home()
 	{
 		Assert.True(Game.Start(Game.Server));
-		GlobalVars.Instance.FIRETV = fireTV;
+		GlobalVars.Instance.FIRETV = true;
 		return Scenes.Home;
 	}
 
