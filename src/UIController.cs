@@ -114,7 +114,7 @@ public class UIController : MonoBehaviour
     {
         Screens[(int)ScreenTypes.Thanks].SetActive(false);
 
-        if (GlobalVars.Instance.ThanksPromoPopups[GlobalVars.Instance.ThanksPromoIndex].PromoOn == 1 && !GlobalVars.Instance.ServerError)
+        if (!GlobalVars.Instance.ServerError && GlobalVars.Instance.ThanksPromoPopups[GlobalVars.Instance.ThanksPromoIndex].PromoOn == 1)
         {
             GlobalVars.Instance.PromoType = GlobalVars.PromoTypes.Thanks;
             Screens[(int)ScreenTypes.ThanksPromo].SetActive(true);
@@ -147,7 +147,7 @@ public class UIController : MonoBehaviour
     {
         Screens[(int)ScreenTypes.OOL].SetActive(false);
 
-        if (GlobalVars.Instance.OOLPromo[GlobalVars.Instance.OOLPromoIndex].PromoOn == 1 && !GlobalVars.Instance.ServerError)
+        if (!GlobalVars.Instance.ServerError && GlobalVars.Instance.OOLPromo[GlobalVars.Instance.OOLPromoIndex].PromoOn == 1)
         {
             GlobalVars.Instance.PromoType = GlobalVars.PromoTypes.OOL;
             Screens[(int)ScreenTypes.OOLPromo].SetActive(true);

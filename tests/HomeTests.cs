@@ -74,8 +74,13 @@ public class HomeTests
 		Click("UIController.OnOpenOOL", 4);
 		Click("UIController.OnClickOOLClose", 2);
 
+		// As after a first start with the server out of reach: no promos.
 		GlobalVars.Instance.ServerError = true;
+		GlobalVars.Instance.OOLPromo.Clear();
+		GlobalVars.Instance.ThanksPromoPopups.Clear();
 		ClickHome("UIController.OnClickThanksClose");
+		Click("UIController.OnOpenOOL", 4);
+		Click("UIController.OnClickOOLClose", 2);
 	}
 
 	[Fact]
