@@ -796,7 +796,10 @@ public class GlobalVars : MonoBehaviour
 			//Save new values
 			if (Lives > cachedLives)
 			{
-				ResetTime ();
+				if (Lives == MaxLives)
+				{
+					ResetTime ();
+				}
 				SaveData ();
 			}
 

@@ -50,6 +50,12 @@ public class PromoController : MonoBehaviour
 		else
 		{
 			PromoButton2.gameObject.SetActive(true);
+			RectTransform mybutton2 = PromoButton2.GetComponent<RectTransform>();
+
+			mybutton.sizeDelta = new Vector2(GlobalVars.Instance.Promo[GlobalVars.Instance.PromoIndex].PromoButton1Width, GlobalVars.Instance.Promo[GlobalVars.Instance.PromoIndex].PromoButton1Height);
+			mybutton.anchoredPosition = new Vector2(GlobalVars.Instance.Promo[GlobalVars.Instance.PromoIndex].PromoButton1X, GlobalVars.Instance.Promo[GlobalVars.Instance.PromoIndex].PromoButton1Y);
+			mybutton2.sizeDelta = new Vector2(GlobalVars.Instance.Promo[GlobalVars.Instance.PromoIndex].PromoButton2Width, GlobalVars.Instance.Promo[GlobalVars.Instance.PromoIndex].PromoButton2Height);
+			mybutton2.anchoredPosition = new Vector2(GlobalVars.Instance.Promo[GlobalVars.Instance.PromoIndex].PromoButton2X, GlobalVars.Instance.Promo[GlobalVars.Instance.PromoIndex].PromoButton2Y);
 		}
 
 		PromoButtonText.text = GlobalVars.Instance.Promo[GlobalVars.Instance.PromoIndex].PromoButtonText;

@@ -206,7 +206,7 @@ public class ServerController : MonoBehaviour {
 		for (int loop = 0; loop < GlobalVars.Instance.BannerCrossList.Count; loop++) {
 			StartCoroutine (LoadCrossImageData (loop, GlobalVars.Instance.BannerCrossList [loop].imageURL));
 		} 
-		GlobalVars.Instance.serverResultsImages = new List<Image> ();
+		GlobalVars.Instance.serverResultsImages = new List<Image> (new Image[GlobalVars.Instance.ResultsBannerList.Count]);
 		for (int loop = 0; loop < GlobalVars.Instance.ResultsBannerList.Count; loop++) {
 			StartCoroutine (LoadResultsImageData (loop, GlobalVars.Instance.ResultsBannerList[loop].imageURL));
 		} 
@@ -239,7 +239,7 @@ public class ServerController : MonoBehaviour {
 			GameObject newImage = new GameObject ();
 			Image theImage = newImage.AddComponent<Image> ();
 			theImage.sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0, 0));
-			GlobalVars.Instance.serverResultsImages.Add(theImage);
+			GlobalVars.Instance.serverResultsImages[adNum] = theImage;
 			Debug.Log("ResultsBanner Load " + url);
 		}
 		else
@@ -296,12 +296,12 @@ public class ServerController : MonoBehaviour {
 
 		GlobalVars.Instance.PromoVersion = PlayerPrefs.GetInt ("PromoVersion", 0);
 		if (GlobalVars.Instance.ServerPromoVersion != GlobalVars.Instance.PromoVersion) {
-			PlayerPrefs.SetInt ("PromoVersion", GlobalVars.Instance.ServerPromoVersion);
 			get_new_promo = true;
 			WWW www3 = new WWW (GetPromoURL ());
 			yield return www3;
 			string promoPath = GetPromoFilePath ();
 			if (www3.error == null && promoPath != null) {
+				PlayerPrefs.SetInt ("PromoVersion", GlobalVars.Instance.ServerPromoVersion);
 				using (FileStream fs = new FileStream (promoPath, FileMode.Create)) {
 					using (StreamWriter sw = new StreamWriter (fs)) {
 						sw.Write (www3.text);
@@ -336,7 +336,7 @@ public class ServerController : MonoBehaviour {
 				indexCount++;
 			}
 
-			while (!GlobalVars.Instance.Promo [promocount - 1].PromoIsLoaded) {
+			while (promocount > 0 && !GlobalVars.Instance.Promo [promocount - 1].PromoIsLoaded) {
 				yield return null;
 			}
 			GlobalVars.Instance.IsLoading = GlobalVars.LoadingState.LoadingPromoFinished;

@@ -112,7 +112,10 @@ public class HomeTests
 		Scenes.Click("UIController.OnOpenThanks");
 		Scenes.Click("UIController.OnClickThanksClose");
 		PromoController thanks = Screens[3].GetComponent<PromoController>();
-		Assert.Equal(GlobalVars.Instance.Promo[GlobalVars.Instance.PromoIndex].PromoButtonText, thanks.PromoButtonText.text);
+		promo = GlobalVars.Instance.Promo[GlobalVars.Instance.PromoIndex];
+		Assert.Equal(promo.PromoButtonText, thanks.PromoButtonText.text);
+		Assert.Equal(new Vector2(promo.PromoButton1Width, promo.PromoButton1Height), thanks.PromoButton.GetComponent<RectTransform>().sizeDelta);
+		Assert.Equal(new Vector2(promo.PromoButton2X, promo.PromoButton2Y), thanks.PromoButton2.GetComponent<RectTransform>().anchoredPosition);
 		Scenes.Click("PromoController.OnPromoClose");
 		Assert.False(Screens[3].activeSelf);
 		Scenes.Click("UIController.OnClickThanksClose");

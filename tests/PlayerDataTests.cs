@@ -43,6 +43,7 @@ public class PlayerDataTests
 		game.SetData();
 		Assert.Equal(4, game.Lives);
 		Assert.Equal(4, PlayerPrefs.GetInt("lives"));
+		Assert.InRange(game.getSecondsLeft(), 1790, 1800);
 
 		PlayerPrefs.SetString("lastLoginString", DateTime.Now.AddHours(-10).ToString("G"));
 		game.SetData();

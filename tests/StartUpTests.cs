@@ -49,6 +49,30 @@ public class StartUpTests
 	}
 
 	[Fact]
+	public void ResultsBannerImageThatFailsKeepsItsPlace()
+	{
+		Assert.True(Game.Start(Game.ServerWith("release/switchyadmin.txt", "adrally.png\",", "missing.png\",")));
+
+		Assert.Equal(5, GlobalVars.Instance.serverResultsImages.Count);
+		Assert.Null(GlobalVars.Instance.serverResultsImages[0]);
+		Assert.All(GlobalVars.Instance.serverResultsImages.Skip(1), image => Assert.NotNull(image.sprite));
+	}
+
+	[Fact]
+	public void PromoFileThatFailsIsFetchedNextTimeAndOneWithNoPromosStillLoads()
+	{
+		Assert.True(Game.Start(Game.ServerWith("promo4.txt", null, null)));
+		Assert.True(GlobalVars.Instance.ServerError);
+
+		Assert.True(Game.Start(Game.Server, firstRun: false));
+		Assert.True(File.Exists(Path.Combine(Game.Data, "promo4.txt")));
+
+		Assert.True(Game.Start(Game.ServerWith("promo4.txt", "\"Promos\":[", "\"Promos\":[],\"Unused\":["), seconds: 2));
+		Assert.Empty(GlobalVars.Instance.Promo);
+		Assert.NotNull(Scenes.Home);
+	}
+
+	[Fact]
 	public void ForcedUpdateShowsTheVersionMenuAndOpensTheStore()
 	{
 		string server = Game.ServerWith("release/switchyadmin.txt", "\"Data\": \"1110011\"", "\"Data\": \"1110099\"");
