@@ -43,7 +43,7 @@ public class GoogleAnalyticsController : MonoBehaviour
         }
     }
 
-    private void reportUnityAnalytics(string unityTitle, string unityEvent, string unityAction, string unityLabel, string dim1, string dim2, string dim3)
+    private void reportUnityAnalytics(string unityTitle, string unityEvent, string unityAction, string unityLabel, string guid, string timestamp, string device)
     {
         AnalyticsEvent.Custom(unityEvent, new System.Collections.Generic.Dictionary<string, object>
         {
@@ -51,38 +51,37 @@ public class GoogleAnalyticsController : MonoBehaviour
             { "Event", unityEvent },
             { "Action", unityAction },
             { "Label", unityLabel },
-            { "GUID", dim1 },
-            { "Timestamp", dim2 },
-            { "Device", dim3 }
+            { "GUID", guid },
+            { "Timestamp", timestamp },
+            { "Device", device }
         });
     }
 
-    public static void reportEvent(string title, string one, string two, string three)
+    public static void reportEvent(string title, string category, string action, string label)
     {
         GoogleReport item = new GoogleReport();
         item.Title = title;
-        item.Category = one;
-        item.Action = two;
-        item.Label = three;
+        item.Category = category;
+        item.Action = action;
+        item.Label = label;
         item.Value = 1;
         GoogleReports.Enqueue(item);
     }
 
-    public static void reportScreen(string one)
+    public static void reportScreen(string screenName)
     {
         GoogleReport item = new GoogleReport();
         item.Title = "Screen";
-        item.Category = one;
+        item.Category = screenName;
         GoogleScreens.Enqueue(item);
     }
 
-    public static void reportTransaction(string one, string two, string three)
+    public static void reportTransaction(string category, string action, string label)
     {
         GoogleReport item = new GoogleReport();
-        string str = three.Replace("$", string.Empty);
-        item.Category = one;
-        item.Action = two;
-        item.Label = str;
+        item.Category = category;
+        item.Action = action;
+        item.Label = label.Replace("$", string.Empty);
         item.Value = 1;
         item.Title = "Transaction";
         GoogleTransactions.Enqueue(item);
