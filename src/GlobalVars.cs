@@ -214,7 +214,7 @@ public class GlobalVars : MonoBehaviour
 		public string action = string.Empty;
 	}
 
-	public class SwitchyPromo : object
+	public class SwitchyPromo
 	{
 		bool promoClaimed;
 		public bool PromoClaimed
@@ -299,9 +299,7 @@ public class GlobalVars : MonoBehaviour
 
 		public IEnumerator GetBannerImageFromServerAndSave(int index)
 		{
-			WWW www = null;
-
-			www = new WWW(ImageURL);
+			WWW www = new WWW(ImageURL);
 			yield return www;
 
 			if (string.IsNullOrEmpty(www.error))
@@ -893,7 +891,7 @@ public class GlobalVars : MonoBehaviour
 
 	public string GetTimeLeftString(int secsLeft)
 	{
-		System.TimeSpan ts = new System.TimeSpan (secsLeft * (long)TimeSpan.TicksPerSecond);
+		System.TimeSpan ts = new System.TimeSpan (secsLeft * TimeSpan.TicksPerSecond);
 		string s = ts.ToString ();
 		int i = s.IndexOf ('.');
 		if (i > 0)

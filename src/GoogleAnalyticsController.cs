@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 using UnityEngine.Analytics;
 
@@ -21,12 +20,12 @@ public class GoogleAnalyticsController : MonoBehaviour
     {
         if (!created)
         {
-            UnityEngine.Object.DontDestroyOnLoad(base.gameObject);
+            DontDestroyOnLoad(gameObject);
             created = true;
         }
         else
         {
-            UnityEngine.Object.Destroy(base.gameObject);
+            Destroy(gameObject);
         }
     }
 
@@ -45,7 +44,7 @@ public class GoogleAnalyticsController : MonoBehaviour
 
     private void reportUnityAnalytics(string unityTitle, string unityEvent, string unityAction, string unityLabel, string guid, string timestamp, string device)
     {
-        AnalyticsEvent.Custom(unityEvent, new System.Collections.Generic.Dictionary<string, object>
+        AnalyticsEvent.Custom(unityEvent, new Dictionary<string, object>
         {
             { unityTitle, unityTitle },
             { "Event", unityEvent },

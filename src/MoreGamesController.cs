@@ -13,7 +13,7 @@ public class MoreGamesController : MonoBehaviour
 
 		for(int j = 0; j < GlobalVars.Instance.BannerList.Count; j++)
 		{
-			if ((GlobalVars.Instance.serverImages[j].sprite != null))
+			if (GlobalVars.Instance.serverImages[j].sprite != null)
 			{
 				BannerImages[j].sprite = GlobalVars.Instance.serverImages[j].sprite;
 			}

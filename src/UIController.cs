@@ -171,7 +171,6 @@ public class UIController : MonoBehaviour
         string sku = string.Empty;
         int amount = 0;
         string promoURL = string.Empty;
-        string promoIAP = string.Empty;
 
         switch(GlobalVars.Instance.PromoType)
         {
